@@ -164,24 +164,27 @@ namespace UFIDA.BI.Portal.Common
         }
 
         /// <summary>
-        /// If one handler throws, the handlers after it in the invocation list are skipped for this
+        /// If one handler throws, the handlers after it in the invocation list still receive this
         /// command.
         /// </summary>
         private static void InvokeMessage(object sender, PortalCommandArgs arg)
         {
-            try
+            //执行订阅事件
+            if (_onMessageCommand != null)
             {
-                //执行订阅事件
-                if (_onMessageCommand != null)
+                foreach (EventHandler<PortalCommandArgs> handler in _onMessageCommand.GetInvocationList())
                 {
-                    _onMessageCommand.Invoke(sender, arg);
+                    try
+                    {
+                        handler.Invoke(sender, arg);
+                    }
+                    catch (Exception ex)
+                    {
+                        // The exception is reported through the utility channel instead of propagating. If
+                        // no host has subscribed to UtilMethodEvent, it is silently dropped.
+                        ShowMessageBox(ex.ToString(), "在响应消息“" + arg.CommandId + "”时发生了未处理的异常：");
+                    }
                 }
-            }
-            catch (Exception ex)
-            {
-                // The exception is reported through the utility channel instead of propagating. If
-                // no host has subscribed to UtilMethodEvent, it is silently dropped.
-                ShowMessageBox(ex.ToString(), "在响应消息“" + arg.CommandId + "”时发生了未处理的异常：");
             }
         }
         #endregion
