@@ -170,9 +170,10 @@ namespace UFIDA.BI.Portal.Common
         private static void InvokeMessage(object sender, PortalCommandArgs arg)
         {
             //执行订阅事件
-            if (_onMessageCommand != null)
+            EventHandler<PortalCommandArgs> handlers = _onMessageCommand;
+            if (handlers != null)
             {
-                foreach (EventHandler<PortalCommandArgs> handler in _onMessageCommand.GetInvocationList())
+                foreach (EventHandler<PortalCommandArgs> handler in handlers.GetInvocationList())
                 {
                     try
                     {
