@@ -141,25 +141,25 @@ namespace UFIDA.BI.Portal.Common
             // twice makes it run twice.
             add
             {
-                EventHandler<PortalCommandArgs> handler2;
-                EventHandler<PortalCommandArgs> _MessageEvent = _onMessageCommand;
+                EventHandler<PortalCommandArgs> expected;
+                EventHandler<PortalCommandArgs> current = _onMessageCommand;
                 do
                 {
-                    handler2 = _MessageEvent;
-                    EventHandler<PortalCommandArgs> handler3 = (EventHandler<PortalCommandArgs>)Delegate.Combine(handler2, value);
-                    _MessageEvent = System.Threading.Interlocked.CompareExchange(ref _onMessageCommand, handler3, handler2);
-                } while (_MessageEvent != handler2);
+                    expected = current;
+                    EventHandler<PortalCommandArgs> updated = (EventHandler<PortalCommandArgs>)Delegate.Combine(expected, value);
+                    current = System.Threading.Interlocked.CompareExchange(ref _onMessageCommand, updated, expected);
+                } while (current != expected);
             }
             remove
             {
-                EventHandler<PortalCommandArgs> handler2;
-                EventHandler<PortalCommandArgs> _MessageEvent = _onMessageCommand;
+                EventHandler<PortalCommandArgs> expected;
+                EventHandler<PortalCommandArgs> current = _onMessageCommand;
                 do
                 {
-                    handler2 = _MessageEvent;
-                    EventHandler<PortalCommandArgs> handler3 = (EventHandler<PortalCommandArgs>)Delegate.Remove(handler2, value);
-                    _MessageEvent = System.Threading.Interlocked.CompareExchange(ref _onMessageCommand, handler3, handler2);
-                } while (_MessageEvent != handler2);
+                    expected = current;
+                    EventHandler<PortalCommandArgs> updated = (EventHandler<PortalCommandArgs>)Delegate.Remove(expected, value);
+                    current = System.Threading.Interlocked.CompareExchange(ref _onMessageCommand, updated, expected);
+                } while (current != expected);
             }
         }
 
@@ -238,25 +238,25 @@ namespace UFIDA.BI.Portal.Common
         {
             add
             {
-                PortalMethod handler2;
-                PortalMethod _MessageEvent = _onUtilMethod;
+                PortalMethod expected;
+                PortalMethod current = _onUtilMethod;
                 do
                 {
-                    handler2 = _MessageEvent;
-                    PortalMethod handler3 = (PortalMethod)Delegate.Combine(handler2, value);
-                    _MessageEvent = System.Threading.Interlocked.CompareExchange(ref _onUtilMethod, handler3, handler2);
-                } while (_MessageEvent != handler2);
+                    expected = current;
+                    PortalMethod updated = (PortalMethod)Delegate.Combine(expected, value);
+                    current = System.Threading.Interlocked.CompareExchange(ref _onUtilMethod, updated, expected);
+                } while (current != expected);
             }
             remove
             {
-                PortalMethod handler2;
-                PortalMethod _MessageEvent = _onUtilMethod;
+                PortalMethod expected;
+                PortalMethod current = _onUtilMethod;
                 do
                 {
-                    handler2 = _MessageEvent;
-                    PortalMethod handler3 = (PortalMethod)Delegate.Remove(handler2, value);
-                    _MessageEvent = System.Threading.Interlocked.CompareExchange(ref _onUtilMethod, handler3, handler2);
-                } while (_MessageEvent != handler2);
+                    expected = current;
+                    PortalMethod updated = (PortalMethod)Delegate.Remove(expected, value);
+                    current = System.Threading.Interlocked.CompareExchange(ref _onUtilMethod, updated, expected);
+                } while (current != expected);
             }
         }
 
