@@ -11,6 +11,6 @@ namespace UFIDA.BI.Portal.Common
 
         void NavigatePage(string documentId, string caption, UIElement usercontrol);
 
-        void NavigatePage(string documentId, string caption, UIElement usercontrol, bool newWidnow);
+        void NavigatePage(string documentId, string caption, UIElement usercontrol, bool newWindow);
     }
 }
